@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using Shell32;
+using System.Runtime.InteropServices;
+using System.Diagnostics;
+using BelviLix.PluginManager.PluginManagerWPF.Models;
+
+namespace BelviLix.PluginManager.PluginManagerWPF
+{
+    public abstract class PluginLoader
+    {
+        public abstract bool LoadPlugin(string pluginName, SettingsStorage.PluginStatus pluginStatus);
+
+        /// <summary>
+        /// Installs the plugin innpacket
+        /// </summary>
+        /// <param name="pluginPath">Path to plugin packet</param>
+        public SettingsStorage.ErrorCodes InstallPlugin(string pluginPath)
+        {
+            SettingsStorage.ErrorCodes MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_SUCCESS;
+            List<string> pluginPackets = ExtractZip(pluginPath);
+
+            foreach (var pluginPacket in pluginPackets)
+            {
+                if (!File.Exists(pluginPacket))
+                {
+                    throw new FileNotFoundException();
+                }
+
+                ProcessStartInfo info = new ProcessStartInfo();
+
+                if (Path.GetExtension(pluginPacket).ToLower() == ".exe")
+                {
+                    info.FileName = pluginPacket;
+                }
+                else
+                {
+                    info.FileName = "msiexec.exe";
+                    info.Arguments = "/i \"" + pluginPacket + "\"";
+                }
+
+                // Creates process to installation
+                using (Process process = Process.Start(info))
+                {
+                    process.WaitForExit(240000); // Give extra time (4 mins) to install plugin
+
+                    if (process.HasExited)
+                    {
+                        // Installation completed
+                        if (process.ExitCode != 0)
+                        {
+                            MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_FAULT;
+                            // Test expected answer
+                            if (process.ExitCode == 1602)
+                            {
+                                MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_INSTALL_USEREXIT;
+                            }
+                            if (process.ExitCode == 3010)
+                            {
+                                MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_SUCCESS_REBOOT_REQUIRED;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        try
+                        {
+                            process.Kill();
+                        }
+                        catch
+                        {
+                        }
+                        finally
+                        {
+                            MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_FAULT;
+                        }
+                    }
+                }
+                // Clean up temp folder pluginPacket
+                DeletePacket(pluginPacket);
+            }
+            DeletePacket(pluginPath);
+            return MCAPErrorCode;
+        }
+
+        private List<string> ExtractZip(string pluginPath)
+        {
+            List<string> packacgesPaths = new List<string>();
+
+            if (!File.Exists(pluginPath))
+            {
+                throw new FileNotFoundException();
+            }
+            if (Path.GetExtension(pluginPath).ToLower() == ".zip")
+            {
+                string path = Path.GetTempPath() + Guid.NewGuid().ToString();
+                if (!Directory.Exists(path))
+                {
+                    Directory.CreateDirectory(path);
+                }
+
+                Shell32.Shell shell = (Shell32.Shell)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("13709620-C279-11CE-A49E-444553540000")));
+                Shell32.Folder destinationFolder = shell.NameSpace(path);
+                Shell32.Folder sourceFile = shell.NameSpace(pluginPath);
+                foreach (var file in sourceFile.Items())
+                {
+                    destinationFolder.CopyHere(file, 20);
+                }
+
+                DirectoryInfo dirInfo = new DirectoryInfo(path);
+                FileInfo[] files = dirInfo.GetFiles();
+
+                foreach (FileInfo file in files)
+                {
+                    File.Move(file.FullName, file.FullName.ToString().Replace(" ", "_"));
+                }
+                packacgesPaths = Directory.GetFiles(path).Where(x => Path.GetExtension(x).ToLower() == ".msi" || Path.GetExtension(x).ToLower() == ".exe").ToList();
+            }
+            else
+            {
+                packacgesPaths.Add(pluginPath);
+            }
+
+            return packacgesPaths;
+        }
+
+        private bool DeletePacket(string pluginPath)
+        {
+            try
+            {
+                if (File.Exists(pluginPath))
+                {
+                    File.Delete(pluginPath);
+                }
+            }
+            catch
+            {
+            }
+            return true;
+        }
+    }
+}
