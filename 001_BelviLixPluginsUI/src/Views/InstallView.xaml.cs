@@ -61,6 +61,15 @@ namespace BelviLix.Plugins.UI.Views
                 parentWindow.Close();
             }
         }
+
+        private void CancelB_Click(object sender, RoutedEventArgs e)
+        {
+            Window parentWindow = Window.GetWindow(this);
+            if (parentWindow != null)
+            {
+                parentWindow.Close();
+            }
+        }
         #endregion
     }
 }
