@@ -53,8 +53,10 @@ namespace BelviLix.Tests
 
         public void Dispose()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Microsoft\Windows\CurrentVersion\Uninstall", false);
-            Registry.CurrentUser.DeleteSubKeyTree(@"Software\Welvidor Oy", false);
+            Registry.CurrentUser.DeleteSubKey(InstallPackCompare.UninstallSubKey + "\\" + Installed.ToLower(), false);
+            Registry.CurrentUser.DeleteSubKey(InstallPackCompare.UninstallSubKey + "\\" + Replaced.ToLower(), false);
+            Registry.CurrentUser.DeleteSubKeyTree(McAca.SubKey, false);
+            Registry.CurrentUser.DeleteSubKeyTree(SettingsStorage.SubKeyRoot, false);
             server.Dispose();
         }
 

@@ -73,7 +73,7 @@ namespace BelviLix.Plugins.Models.Shunt
     public override bool Equals(object obj)
     {
       Shunt other = obj as Shunt;
-      return other != null && Handle != null && Handle == other.Handle;
+      return ReferenceEquals(this, other) || (other != null && Handle != null && Handle == other.Handle);
     }
 
 
