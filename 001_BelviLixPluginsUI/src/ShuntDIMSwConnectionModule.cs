@@ -1,6 +1,7 @@
 using BelviLix.Plugins.Models.Shunt;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -35,15 +36,15 @@ namespace BelviLix.Plugins.UI
       xw.WriteElementString("plugin_ver", pluginVersion);
 
       // primary circuit data
-      xw.WriteElementString("prim_temp_sup_c", primCircuit_.TempSupply.ToString());
-      xw.WriteElementString("prim_temp_ret_c", primCircuit_.TempReturn.ToString());
-      xw.WriteElementString("prim_flow_ls", primCircuit_.Flow_ls.ToString());
+      xw.WriteElementString("prim_temp_sup_c", primCircuit_.TempSupply.ToString(CultureInfo.InvariantCulture));
+      xw.WriteElementString("prim_temp_ret_c", primCircuit_.TempReturn.ToString(CultureInfo.InvariantCulture));
+      xw.WriteElementString("prim_flow_ls", primCircuit_.Flow_ls.ToString(CultureInfo.InvariantCulture));
 
       // secondary circuit data
-      xw.WriteElementString("sec_temp_sup_c", secCircuit_.TempSupply.ToString());
-      xw.WriteElementString("sec_temp_ret_c", secCircuit_.TempReturn.ToString());
-      xw.WriteElementString("sec_flow_ls", secCircuit_.Flow_ls.ToString());
-      xw.WriteElementString("sec_dp_pa", secCircuit_.PressureDrop_pa.ToString());
+      xw.WriteElementString("sec_temp_sup_c", secCircuit_.TempSupply.ToString(CultureInfo.InvariantCulture));
+      xw.WriteElementString("sec_temp_ret_c", secCircuit_.TempReturn.ToString(CultureInfo.InvariantCulture));
+      xw.WriteElementString("sec_flow_ls", secCircuit_.Flow_ls.ToString(CultureInfo.InvariantCulture));
+      xw.WriteElementString("sec_dp_pa", secCircuit_.PressureDrop_pa.ToString(CultureInfo.InvariantCulture));
 
       // root closing
       xw.WriteEndElement();

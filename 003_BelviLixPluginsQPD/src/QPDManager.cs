@@ -108,11 +108,10 @@ namespace BelviLix.Plugins.QPD
             }
             else // Mode.OpenDB
             {
+                qBaseFile = new Qbase.CQbaseFile();
                 createDB = false;
             }
 
-            // In OpenDB mode qBaseFile is not recreated, so an earlier NewDB call on this instance
-            // must have created it; otherwise this line dereferences null.
             if (!qBaseFile.openDatabase(DdqPath + DdqFileName, QpdFileName, createDB))
             {
                 throw new Exception();
@@ -125,12 +124,13 @@ namespace BelviLix.Plugins.QPD
 
         public void OpenDB()
         {
+            string tempFile = null;
             try
             {
                 // GetTempFileName creates an empty file to reserve a unique name. Only the name
                 // with its extension changed to .qpd is used, and the reserved file is deleted
-                // once the database exists.
-                string tempFile = Path.GetTempFileName();
+                // once the database exists, or when creating it fails.
+                tempFile = Path.GetTempFileName();
 
                 QpdFileName = Path.ChangeExtension(tempFile, ".qpd");
 
@@ -142,6 +142,13 @@ namespace BelviLix.Plugins.QPD
             }
             catch
             {
+                try
+                {
+                    File.Delete(tempFile);
+                }
+                catch
+                {
+                }
                 // Any failure, including a failed delete of the reserved temp file, surfaces as
                 // this one message, and the inner exception is not kept.
                 throw new Exception("Cannot create temporary QPD database.");

@@ -4,8 +4,10 @@ using BelviLix.Plugins.ViewModels;
 using PluginUIExample;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using System.Xml.Linq;
 using Xunit;
 
@@ -38,12 +40,24 @@ namespace BelviLix.Tests
             PrimaryCircuit prim = new PrimaryCircuit { TempSupply = 70, TempReturn = 40, Flow_ls = 0.2 };
             SecondaryCircuit sec = new SecondaryCircuit { TempSupply = 60, TempReturn = 40, Flow_ls = 0.3, PressureDrop_pa = 15000 };
 
-            XElement input = XElement.Parse(new ExampleShuntModule().GenerateInputXML(new Version(2, 5, 13), prim, sec));
+            string xml = new ExampleShuntModule().GenerateInputXML(new Version(2, 5, 13), prim, sec);
+            XElement input = XElement.Parse(xml);
 
             Assert.Equal("input_params", input.Name.LocalName);
             Assert.Equal("20513", (string)input.Element("plugin_ver"));
             Assert.Equal(0.2, (double)input.Element("prim_flow_ls"), 6);
             Assert.Equal(15000, (double)input.Element("sec_dp_pa"));
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
+            try
+            {
+                Assert.Equal(xml, new ExampleShuntModule().GenerateInputXML(new Version(2, 5, 13), prim, sec));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -107,6 +107,9 @@ namespace BelviLix.Tests
             manager.OpenDB(file, QPDManager.Mode.OpenDB);
             manager.CreateAirDeviceRecords(NewAirDevice());
             manager.CloseDB();
+            QPDManager another = new QPDManager();
+            another.OpenDB(file, QPDManager.Mode.OpenDB);
+            another.CloseDB();
 
             Assert.NotNull(Record(file, "SH1"));
             Assert.NotNull(Record(file, "AD-1"));

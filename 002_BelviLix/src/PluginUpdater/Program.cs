@@ -26,7 +26,7 @@ namespace PluginUpdater
                     return -10;
                 }
                 
-                string platform = args[0];
+                string platform = args[0].ToLower();
                 string pluginName = args[1];
                 string pluginGuid = args[2];
 

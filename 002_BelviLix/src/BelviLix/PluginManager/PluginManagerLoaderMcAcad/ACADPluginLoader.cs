@@ -130,10 +130,11 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
         private List<string> SearchPlugins(RegistryKey key, string rootKey, string plugin)
         {
             RegistryKey keysToFilter = key.OpenSubKey(rootKey, false);
+            List<RegistryKey> subKeys = WinRegistryKey.GetSubKeys(keysToFilter).ToList();
             // Matches any value whose name contains "loader" or "description" and whose text
             // contains the plugin name, ignoring case, but always returns that subkey's "loader"
             // value. Distinct keeps one path when both values of the same subkey match.
-            List<string> keyValues = (from k in WinRegistryKey.GetSubKeys(keysToFilter)
+            List<string> keyValues = (from k in subKeys
                                       from v in k.GetValueNames()
                                       select new { k, v } into e
                                       select new { v = e, value = e.k.GetValue(e.v).ToString() })
@@ -143,6 +144,12 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
                                .Distinct()
                                .Select(t => t.val.ToString()).ToList<string>();
 
+            // The opened keys are closed once their values are read
+            subKeys.ForEach(k => k.Close());
+            if (keysToFilter != null)
+            {
+                keysToFilter.Close();
+            }
             return keyValues;
         }
     }

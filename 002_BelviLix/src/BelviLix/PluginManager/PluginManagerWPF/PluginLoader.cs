@@ -49,7 +49,8 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                     if (process.HasExited)
                     {
                         // Installation completed
-                        if (process.ExitCode != 0)
+                        // The first failure is kept: a later package's code does not overwrite it
+                        if (process.ExitCode != 0 && (MCAPErrorCode == SettingsStorage.ErrorCodes.ERROR_SUCCESS || MCAPErrorCode == SettingsStorage.ErrorCodes.ERROR_SUCCESS_REBOOT_REQUIRED))
                         {
                             MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_FAULT;
                             // Test expected answer
@@ -80,6 +81,17 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                 }
                 // Clean up temp folder pluginPacket
                 DeletePacket(pluginPacket);
+            }
+            // Clean up the folder that the zip was extracted to
+            if (Path.GetExtension(pluginPath).ToLower() == ".zip" && pluginPackets.Count > 0)
+            {
+                try
+                {
+                    Directory.Delete(Path.GetDirectoryName(pluginPackets[0]), true);
+                }
+                catch
+                {
+                }
             }
             DeletePacket(pluginPath);
             return MCAPErrorCode;
@@ -114,7 +126,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF
 
                 foreach (FileInfo file in files)
                 {
-                    File.Move(file.FullName, file.FullName.ToString().Replace(" ", "_"));
+                    File.Move(file.FullName, Path.Combine(file.DirectoryName, file.Name.Replace(" ", "_")));
                 }
                 packacgesPaths = Directory.GetFiles(path).Where(x => Path.GetExtension(x).ToLower() == ".msi" || Path.GetExtension(x).ToLower() == ".exe").ToList();
             }

@@ -134,6 +134,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             catch (System.Security.SecurityException ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
 

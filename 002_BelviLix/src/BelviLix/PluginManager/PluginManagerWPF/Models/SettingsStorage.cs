@@ -257,6 +257,10 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             {
                 return null;
             }
+            finally
+            {
+                rk.Close();
+            }
         }
 
         public bool WriteRegistryObject(string subKey, string keyName, object value)
@@ -264,8 +268,10 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             try
             {
                 RegistryKey baseRegistryKey = this.baseRegistryKey;
-                RegistryKey rk = baseRegistryKey.CreateSubKey(subKey);
-                rk.SetValue(keyName, value);
+                using (RegistryKey rk = baseRegistryKey.CreateSubKey(subKey))
+                {
+                    rk.SetValue(keyName, value);
+                }
                 return true;
             }
             catch (Exception)
