@@ -129,6 +129,11 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                     File.Move(file.FullName, Path.Combine(file.DirectoryName, file.Name.Replace(" ", "_")));
                 }
                 packacgesPaths = Directory.GetFiles(path).Where(x => Path.GetExtension(x).ToLower() == ".msi" || Path.GetExtension(x).ToLower() == ".exe").ToList();
+                // With no installer in the zip, InstallPlugin has no package path to find this folder by
+                if (packacgesPaths.Count == 0)
+                {
+                    Directory.Delete(path, true);
+                }
             }
             else
             {
