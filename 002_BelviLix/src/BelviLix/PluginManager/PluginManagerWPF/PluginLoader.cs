@@ -132,7 +132,13 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                 // With no installer in the zip, InstallPlugin has no package path to find this folder by
                 if (packacgesPaths.Count == 0)
                 {
-                    Directory.Delete(path, true);
+                    try
+                    {
+                        Directory.Delete(path, true);
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             else
