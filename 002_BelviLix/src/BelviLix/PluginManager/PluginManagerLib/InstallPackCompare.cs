@@ -45,14 +45,14 @@ namespace BelviLix.PluginManager.PluginManagerLib
         /// <summary>
         /// Reads the catalogue and sorts its packages by the products installed.
         /// </summary>
-        /// <param name="ignoreWineg">When true the registry is not read and every package is available.</param>
-        public void CheckPlugins(bool ignoreWineg)
+        /// <param name="ignoreWinReg">When true the registry is not read and every package is available.</param>
+        public void CheckPlugins(bool ignoreWinReg)
         {
             AvailablePlugins.Clear();
             UpdatedPlugins.Clear();
             InstalledPlugins.Clear();
 
-            HashSet<string> installed = ignoreWineg ? new HashSet<string>() : InstalledProducts();
+            HashSet<string> installed = ignoreWinReg ? new HashSet<string>() : InstalledProducts();
 
             foreach (InstallPack pack in ReadCatalogue())
             {

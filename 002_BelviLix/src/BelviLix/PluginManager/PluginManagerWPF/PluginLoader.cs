@@ -99,7 +99,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF
 
         private List<string> ExtractZip(string pluginPath)
         {
-            List<string> packacgesPaths = new List<string>();
+            List<string> packagesPaths = new List<string>();
 
             if (!File.Exists(pluginPath))
             {
@@ -128,9 +128,9 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                 {
                     File.Move(file.FullName, Path.Combine(file.DirectoryName, file.Name.Replace(" ", "_")));
                 }
-                packacgesPaths = Directory.GetFiles(path).Where(x => Path.GetExtension(x).ToLower() == ".msi" || Path.GetExtension(x).ToLower() == ".exe").ToList();
+                packagesPaths = Directory.GetFiles(path).Where(x => Path.GetExtension(x).ToLower() == ".msi" || Path.GetExtension(x).ToLower() == ".exe").ToList();
                 // With no installer in the zip, InstallPlugin has no package path to find this folder by
-                if (packacgesPaths.Count == 0)
+                if (packagesPaths.Count == 0)
                 {
                     try
                     {
@@ -143,10 +143,10 @@ namespace BelviLix.PluginManager.PluginManagerWPF
             }
             else
             {
-                packacgesPaths.Add(pluginPath);
+                packagesPaths.Add(pluginPath);
             }
 
-            return packacgesPaths;
+            return packagesPaths;
         }
 
         private bool DeletePacket(string pluginPath)

@@ -28,7 +28,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             locationReader.ReadLocations();
         }
 
-        public void CheckPluginUpdates(bool ignoreWineg)
+        public void CheckPluginUpdates(bool ignoreWinReg)
         {
             string server = settingsStorage.SourceServer;
 
@@ -55,7 +55,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             installPackComparePlugins.Disciplines = settingsStorage.UsedDisciplines();
             try
             {
-                installPackComparePlugins.CheckPlugins(ignoreWineg);
+                installPackComparePlugins.CheckPlugins(ignoreWinReg);
 
                 AllPluginDisplayList = new List<PluginLocalizDisplayModel>();
 
