@@ -54,11 +54,11 @@ namespace BelviLix.PluginManager.PluginManagerWPF
                         {
                             MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_FAULT;
                             // Test expected answer
-                            if (process.ExitCode == 1602)
+                            if (process.ExitCode == (int)SettingsStorage.ErrorCodes.ERROR_INSTALL_USEREXIT)
                             {
                                 MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_INSTALL_USEREXIT;
                             }
-                            if (process.ExitCode == 3010)
+                            if (process.ExitCode == (int)SettingsStorage.ErrorCodes.ERROR_SUCCESS_REBOOT_REQUIRED)
                             {
                                 MCAPErrorCode = SettingsStorage.ErrorCodes.ERROR_SUCCESS_REBOOT_REQUIRED;
                             }
