@@ -18,7 +18,6 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
     public class ACADPluginLoader : PluginLoader
     {
         public ACADPluginLoader()
-            : base()
         {
             SettingsPluginMgr.Platform = SS.Platform.MCACA;
             SettingsPluginMgr.Issue = SS.Issue.Plugins;
@@ -40,7 +39,7 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
                             // loads nothing, but the menus are still reloaded.
                             if (Path.GetExtension(plugin).ToLower() == ".dll")
                             {
-                                Assembly pluginAssembly = Assembly.LoadFrom(plugin);
+                                Assembly.LoadFrom(plugin);
                             }
                             else if (Path.GetExtension(plugin).ToLower() == ".arx")
                             {
@@ -76,7 +75,7 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
                 PartialCuiFileCollection pcuis = cs.PartialCuiFiles;
                 for (int i = 0; i < pcuis.Count; i++)
                 {
-                    string pcui = (pcuis[i]).ToString();
+                    string pcui = pcuis[i].ToString();
                     if (File.Exists(pcui))
                     {
                         CustomizationSection newCusSection = new CustomizationSection(pcui, false);
@@ -139,10 +138,10 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
                                       select new { k, v } into e
                                       select new { v = e, value = e.k.GetValue(e.v).ToString() })
                                .Where(e => (e.v.v.ToLower().Contains("loader") || e.v.v.ToLower().Contains("description"))
-                               && e.value.ToLower().Contains(plugin.ToString().ToLower()))
+                               && e.value.ToLower().Contains(plugin.ToLower()))
                                .Select(e => new { val = e.v.k.GetValue("loader").ToString() })
                                .Distinct()
-                               .Select(t => t.val.ToString()).ToList<string>();
+                               .Select(t => t.val).ToList<string>();
 
             // The opened keys are closed once their values are read
             subKeys.ForEach(k => k.Close());
