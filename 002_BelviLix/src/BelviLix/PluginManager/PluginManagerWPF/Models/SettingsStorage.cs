@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using BelviLix.PluginManager.PluginManagerWPF.Models;
 
 namespace BelviLix.PluginManager.PluginManagerWPF.Models
 {
@@ -226,9 +225,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
         {
             get
             {
-                string sourceServer = ReadRegistryObject(SubKeyRoot, KeySourceServer);
-
-                return sourceServer;
+                return ReadRegistryObject(SubKeyRoot, KeySourceServer);
             }
             set
             {
@@ -246,7 +243,6 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
 
         public string ReadRegistryObject(string subKey, string keyName)
         {
-            RegistryKey baseRegistryKey = this.baseRegistryKey;
             RegistryKey rk = baseRegistryKey.OpenSubKey(subKey);
             if (rk == null) return null;
             try
@@ -267,7 +263,6 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
         {
             try
             {
-                RegistryKey baseRegistryKey = this.baseRegistryKey;
                 using (RegistryKey rk = baseRegistryKey.CreateSubKey(subKey))
                 {
                     rk.SetValue(keyName, value);
