@@ -37,7 +37,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
             installPackComparePlugins = new InstallPackCompare();
             installPackComparePlugins.Location = location;
 
-                installPackComparePlugins.SelectedProgram = locationReader.Program;
+            installPackComparePlugins.SelectedProgram = locationReader.Program;
             if (locationReader.Program == "mcrev")
             {
                 string version = SettingsPluginMgr.BelviLixVersion;
@@ -123,7 +123,7 @@ namespace BelviLix.PluginManager.PluginManagerWPF.Models
                     pluginLocalizDisplayModel.Date = installPack.Date.ToShortDateString();
                     pluginLocalizDisplayModel.CPU = installPack.CpuArchitecture;
                     pluginLocalizDisplayModel.Size = installPack.FileSize.ToString();
-                    pluginLocalizDisplayModel.DocumentURL = installPack.DocumentURL.ToString(); ;
+                    pluginLocalizDisplayModel.DocumentURL = installPack.DocumentURL.ToString();
                     pluginLocalizDisplayModel.PluginLocalizInstallPack = installPack;
 
                     pluginLocalizDisplayModel.PluginType = "Installed Plugins";
