@@ -55,7 +55,7 @@ namespace PluginUpdater
                     isExe = true;
                 }
 
-                if (!platform.ToLower().Equals("mcaca") && !platform.ToLower().Equals("mcrev") && !platform.ToLower().Equals("exe"))
+                if (!platform.Equals("mcaca") && !platform.Equals("mcrev") && !platform.Equals("exe"))
                 {
                     MessageBox.Show("Only AutoCAD/Revit platform or separate executable are currently supported");
                     return -11;

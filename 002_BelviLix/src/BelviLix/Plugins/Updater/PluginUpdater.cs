@@ -25,7 +25,7 @@ namespace BelviLix.Plugins.Updater
             this.pluginGuid = pluginGuid.ToUpper();
             this.installationPath = installationPath;
 
-            this.ignoreGuidFromWinReg = ignoreGuidFromWinReg == "yes" ? true : false;
+            this.ignoreGuidFromWinReg = ignoreGuidFromWinReg == "yes";
 
             Commons.SetUserAgentValue(pluginName);
 
@@ -139,7 +139,7 @@ namespace BelviLix.Plugins.Updater
                     {
                         string selectedPath = string.Format("{0}\\{1}", SettingsStorage.PluginInstallPath, model.PluginLocalizInstallPack.FileName);
                         if (System.IO.File.Exists(selectedPath))
-                            System.Diagnostics.Process.Start("explorer.exe", "/select," + string.Format("{0}\\{1}", SettingsStorage.PluginInstallPath, model.PluginLocalizInstallPack.FileName));
+                            System.Diagnostics.Process.Start("explorer.exe", "/select," + selectedPath);
                         return 1;
                     }
                     
