@@ -60,7 +60,7 @@ namespace BelviLix.Plugins.UI
         public bool ResetPassword { get; set; }
         #endregion
 
-        #region Protected Methodss
+        #region Protected Methods
         /// <summary>
         /// WebBrowser_Navigated event
         /// </summary>

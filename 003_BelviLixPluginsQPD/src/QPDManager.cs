@@ -120,7 +120,7 @@ namespace BelviLix.Plugins.QPD
 
         #endregion
 
-        #region Public Mehtods
+        #region Public Methods
 
         public void OpenDB()
         {
@@ -211,7 +211,7 @@ namespace BelviLix.Plugins.QPD
                 fs.Read(bytes, 0, (int)fs.Length);
 
                 // Create memory stream
-                using (System.IO.MemoryStream ms = new MemoryStream(bytes))
+                using (MemoryStream ms = new MemoryStream(bytes))
                 {
                     // Create QModel record.
                     CreateRecord("xQModel", qmodelID);

@@ -24,7 +24,7 @@ namespace BelviLix.Plugins.UI.Views
         /// </summary>
         public object PreviewContent
         {
-            get { return (object)GetValue(PreviewContentProperty); }
+            get { return GetValue(PreviewContentProperty); }
             set { SetValue(PreviewContentProperty, value); }
         }
 
