@@ -248,18 +248,18 @@ namespace BelviLix.Plugins.QPD
 
                 // Each setter's result is AND-ed into retVal, so every field is still written even
                 // after an earlier one fails. Then one check rejects the whole record.
-                retVal &= qBaseFile.setStr((short)9552, shunt_.DescriptionGBR);
-                retVal &= qBaseFile.setStr((short)9551, shunt_.DescriptionSWE);
-                retVal &= qBaseFile.setStr((short)1503, shunt_.Manufacturer);
-                retVal &= qBaseFile.setStr((short)1562, shunt_.ProductCode);
-                retVal &= qBaseFile.setStr((short)1549, shunt_.QModelID);
-                retVal &= qBaseFile.setStr((short)1507, shunt_.QModelParams);
-                retVal &= qBaseFile.setStr((short)1512, shunt_.MarketArea);
-                retVal &= qBaseFile.setStr((short)1587, shunt_.ProductURL);
-                retVal &= qBaseFile.setShort((short)1150, shunt_.SizingMode);
+                retVal &= qBaseFile.setStr(9552, shunt_.DescriptionGBR);
+                retVal &= qBaseFile.setStr(9551, shunt_.DescriptionSWE);
+                retVal &= qBaseFile.setStr(1503, shunt_.Manufacturer);
+                retVal &= qBaseFile.setStr(1562, shunt_.ProductCode);
+                retVal &= qBaseFile.setStr(1549, shunt_.QModelID);
+                retVal &= qBaseFile.setStr(1507, shunt_.QModelParams);
+                retVal &= qBaseFile.setStr(1512, shunt_.MarketArea);
+                retVal &= qBaseFile.setStr(1587, shunt_.ProductURL);
+                retVal &= qBaseFile.setShort(1150, shunt_.SizingMode);
                 // CValve must not be null, or a NullReferenceException is thrown and turned into
                 // the general error below.
-                retVal &= qBaseFile.setShort((short)1153, shunt_.CValve.Position);
+                retVal &= qBaseFile.setShort(1153, shunt_.CValve.Position);
 
                 if (!retVal)
                 {
@@ -324,7 +324,7 @@ namespace BelviLix.Plugins.QPD
                     throw new Exception();
                 }
 
-                if (!qBaseFile.setStructArray((short)1695, connInfo))
+                if (!qBaseFile.setStructArray(1695, connInfo))
                 {
                     throw new Exception();
                 }
@@ -371,24 +371,24 @@ namespace BelviLix.Plugins.QPD
         {
             this.dictWeblinkAID = new Dictionary<string, short>();
 
-            this.dictWeblinkAID.Add("ALL", (short)8529);
-            this.dictWeblinkAID.Add("FIN", (short)8500);
-            this.dictWeblinkAID.Add("SWE", (short)8501);
-            this.dictWeblinkAID.Add("NOR", (short)8504);
-            this.dictWeblinkAID.Add("DNK", (short)8509);
-            this.dictWeblinkAID.Add("GBR", (short)8502);
+            this.dictWeblinkAID.Add("ALL", 8529);
+            this.dictWeblinkAID.Add("FIN", 8500);
+            this.dictWeblinkAID.Add("SWE", 8501);
+            this.dictWeblinkAID.Add("NOR", 8504);
+            this.dictWeblinkAID.Add("DNK", 8509);
+            this.dictWeblinkAID.Add("GBR", 8502);
         }
 
         private void InitProductCodeAIDDictionary()
         {
             this.dictProductCodeAID = new Dictionary<string, short>();
 
-            this.dictProductCodeAID.Add("ALL", (short)1562);
-            this.dictProductCodeAID.Add("FIN", (short)9500);
-            this.dictProductCodeAID.Add("SWE", (short)9501);
-            this.dictProductCodeAID.Add("NOR", (short)9504);
-            this.dictProductCodeAID.Add("DNK", (short)9509);
-            this.dictProductCodeAID.Add("GBR", (short)9502);
+            this.dictProductCodeAID.Add("ALL", 1562);
+            this.dictProductCodeAID.Add("FIN", 9500);
+            this.dictProductCodeAID.Add("SWE", 9501);
+            this.dictProductCodeAID.Add("NOR", 9504);
+            this.dictProductCodeAID.Add("DNK", 9509);
+            this.dictProductCodeAID.Add("GBR", 9502);
         }
 
         private void InitProductClassCIDDictionary()
@@ -403,11 +403,11 @@ namespace BelviLix.Plugins.QPD
         private void InitLanguageDescriptionAIDDictionary()
         {
             this.dictLanguageDescriptionAID = new Dictionary<string, short>();
-            this.dictLanguageDescriptionAID.Add("FIN", (short)9550);
-            this.dictLanguageDescriptionAID.Add("SWE", (short)9551);
-            this.dictLanguageDescriptionAID.Add("NOR", (short)9554);
-            this.dictLanguageDescriptionAID.Add("DNK", (short)9559);
-            this.dictLanguageDescriptionAID.Add("GBR", (short)9552);
+            this.dictLanguageDescriptionAID.Add("FIN", 9550);
+            this.dictLanguageDescriptionAID.Add("SWE", 9551);
+            this.dictLanguageDescriptionAID.Add("NOR", 9554);
+            this.dictLanguageDescriptionAID.Add("DNK", 9559);
+            this.dictLanguageDescriptionAID.Add("GBR", 9552);
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace BelviLix.Plugins.QPD
                 i++;
             }
 
-            if (!qBaseFile.setStrArray((short)1604, variantIDs))
+            if (!qBaseFile.setStrArray(1604, variantIDs))
             {
                 throw new Exception();
             }
@@ -533,7 +533,7 @@ namespace BelviLix.Plugins.QPD
             Magiqpd.CDpCurve[] dp = new Magiqpd.CDpCurve[1];
             dp[0] = new Magiqpd.CDpCurve { Qv = dpCurve_.FlowRef, Dp = dpCurve_.DpRef };
 
-            if (!qBaseFile.setStructArray((short)1651, dp))
+            if (!qBaseFile.setStructArray(1651, dp))
             {
                 throw new Exception();
             }
@@ -573,7 +573,7 @@ namespace BelviLix.Plugins.QPD
                 i++;
             }
 
-            if (!qBaseFile.setStructArray((short)1653, qvdplw))
+            if (!qBaseFile.setStructArray(1653, qvdplw))
             {
                 throw new Exception();
             }
@@ -584,10 +584,10 @@ namespace BelviLix.Plugins.QPD
             // Every air device family is written with the wall installation code "WB" and sizing
             // mode 2, whatever the input. Because of the short-circuit ||, the fields after the
             // first failure are not attempted.
-            if (!qBaseFile.setStr((short)1513, InstallationDefinition.Wall) ||
-                !qBaseFile.setStr((short)1503, airDevice.Manufacturer) ||
-                !qBaseFile.setStr((short)1512, airDevice.MarketAreas) ||
-                !qBaseFile.setShort((short)1150, (short)2))
+            if (!qBaseFile.setStr(1513, InstallationDefinition.Wall) ||
+                !qBaseFile.setStr(1503, airDevice.Manufacturer) ||
+                !qBaseFile.setStr(1512, airDevice.MarketAreas) ||
+                !qBaseFile.setShort(1150, 2))
             {
                 throw new Exception();
             }
@@ -595,7 +595,7 @@ namespace BelviLix.Plugins.QPD
 
         private void InsertAirDeviceVariantSingleFields(AirDeviceVariant airDeviceVariant)
         {
-            if (!qBaseFile.setStr((short)1507, airDeviceVariant.GeometryModelParams))
+            if (!qBaseFile.setStr(1507, airDeviceVariant.GeometryModelParams))
             {
                 throw new Exception();
             }
@@ -650,7 +650,7 @@ namespace BelviLix.Plugins.QPD
                 dpmax = dimData.DpMax
             };
 
-            if (!qBaseFile.setStructArray((short)1650, dimDat))
+            if (!qBaseFile.setStructArray(1650, dimDat))
             {
                 throw new Exception();
             }
@@ -698,7 +698,7 @@ namespace BelviLix.Plugins.QPD
 
         private void InsertAirDeviceModelID(string geomModelID_)
         {
-            if (!qBaseFile.setStr((short)1525, geomModelID_))
+            if (!qBaseFile.setStr(1525, geomModelID_))
             {
                 throw new Exception();
             }
@@ -706,7 +706,7 @@ namespace BelviLix.Plugins.QPD
 
         private void InsertAirDeviceQPDFamilyID(string qpdID_)
         {
-            if (!qBaseFile.setStr((short)1509, qpdID_))
+            if (!qBaseFile.setStr(1509, qpdID_))
             {
                 throw new Exception();
             }
@@ -728,7 +728,7 @@ namespace BelviLix.Plugins.QPD
                 if (this.dictProductCodeAID.TryGetValue(pCode.Area, out marketAreaAID))
                 {
                     // The global code needs to be set in all cases, always (first or last)
-                    if (pCode.Area == "ALL" && !qBaseFile.setStr((short)1505, pCode.Value))
+                    if (pCode.Area == "ALL" && !qBaseFile.setStr(1505, pCode.Value))
                     {
                         throw new Exception();
                     }
