@@ -135,11 +135,11 @@ namespace BelviLix.PluginManager.PluginManagerLoaderMcAcad
             // value. Distinct keeps one path when both values of the same subkey match.
             List<string> keyValues = (from k in subKeys
                                       from v in k.GetValueNames()
-                                      select new { k, v } into e
-                                      select new { v = e, value = e.k.GetValue(e.v).ToString() })
-                               .Where(e => (e.v.v.ToLower().Contains("loader") || e.v.v.ToLower().Contains("description"))
+                                      select new { key = k, name = v } into entry
+                                      select new { entry, value = entry.key.GetValue(entry.name).ToString() })
+                               .Where(e => (e.entry.name.ToLower().Contains("loader") || e.entry.name.ToLower().Contains("description"))
                                && e.value.ToLower().Contains(plugin.ToLower()))
-                               .Select(e => new { val = e.v.k.GetValue("loader").ToString() })
+                               .Select(e => new { val = e.entry.key.GetValue("loader").ToString() })
                                .Distinct()
                                .Select(t => t.val).ToList<string>();
 
